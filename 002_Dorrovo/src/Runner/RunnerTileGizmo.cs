@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Dorrovo.Runner
+{
+    public sealed class RunnerTileGizmo : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using Dorrovo.Currency.Save;
+using Dorrovo.Dialog.Save;
+using Dorrovo.Inventory.Save;
+using Dorrovo.Quest.Save;
+using Dorrovo.Quest.Save.Old;
+using Dorrovo.Shopping.Save;
+using Dorrovo.SaveLoad.Data;
+using Dorrovo.SaveLoad.Data.Old;
+using Dorrovo.Upgrades.Save;
+
+namespace Dorrovo.SaveLoad.Core.MigrationsV0
+{
+    public sealed class RootSaveDataV0ToV1Converter
+    {
+        /// <summary>
+        /// Only the timestamp and version header are copied. Dialog keeps its new default value.
+        /// </summary>
+        public RootSaveDataV1 Convert(RootSaveDataV0 data)
+        {
+            return new RootSaveDataV1
+            {
+                RootSaveDataVersion = nameof(RootSaveDataV0),
+                LastSaveTime = data.LastSaveTime,
+                
+                ProjectVersion = data.ProjectVersion,
+                SaveVersionIndex = data.SaveVersionIndex
+            };
+        }
+    }
+}
