@@ -1,4 +1,5 @@
 using System;
+using UnityEngine.AddressableAssets;
 using UnityEngine;
 
 namespace Dorrovo.Assets

@@ -65,7 +65,7 @@ namespace Dorrovo.Audio
             }
 
             // Fallback: return first entry
-            _musicRefs = null;
+            _sfxRefs = null;
             LogProvider.LogError($"Missing AssetReference for music '{id}'");
             return MusicEntries[0].ClipRef;
         }

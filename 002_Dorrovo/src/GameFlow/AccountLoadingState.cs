@@ -16,7 +16,7 @@ namespace Dorrovo.GameFlow
     /// First state entered: readies prefs, camera, audio, cheats, fade, saves and the account, then
     /// hands off to the main menu.
     /// </summary>
-    public sealed class AccountLoadingState : IGameState
+    public sealed class AccountLoadingState : IGameState, IState
     {
         private readonly PrefsSetupService _prefsSetupService;
         private readonly GameStateMachine _gameStateMachine;

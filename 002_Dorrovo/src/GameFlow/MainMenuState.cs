@@ -10,7 +10,7 @@ namespace Dorrovo.GameFlow
     /// <summary>
     /// Shows the main menu, or with the Fast Start cheat skips straight to a new game.
     /// </summary>
-    public sealed class MainMenuState : IGameState
+    public sealed class MainMenuState : IGameState, IState
     {
         private readonly MainMenuWindowPresenter _mainMenuWindowPresenter;
         private readonly ICheatProvider _cheatProvider;

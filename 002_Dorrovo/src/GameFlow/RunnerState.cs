@@ -17,7 +17,7 @@ namespace Dorrovo.GameFlow
     /// Lane-runner level: builds the track at the current progress level, plays an optional intro
     /// dialogue, then enables the player.
     /// </summary>
-    public sealed class RunnerState : IGameState, IStateWithPayload<bool>, IStateWithExit
+    public sealed class RunnerState : IGameState, IState, IStateWithPayload<bool>, IStateWithExit
     {
         private readonly RunnerWindowPresenter _runnerWindowPresenter;
         private readonly RunnerMapLoader _runnerMapLoader;

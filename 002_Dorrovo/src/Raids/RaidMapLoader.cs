@@ -23,7 +23,7 @@ namespace Dorrovo.Raids
         /// </summary>
         public async UniTask<RaidMapView> LoadAsync(AssetReference reference)
         {
-            AssetRequestResult<GameObject> result = await _assetProvider.LoadAsyncAsset<GameObject>(reference);
+            IAsyncAsset<GameObject> result = await _assetProvider.LoadAsyncAsset<GameObject>(reference);
             if (!result.TryGet(out GameObject prefab))
             {
                 LogError($"Can't load raid map '{reference.RuntimeKey}'");

@@ -62,6 +62,16 @@ namespace Dorrovo.Runner
             _animancer.Play(_jump, 0.1f);
         }
 
+        /// <summary>
+        /// Returns to the run once the landing clip ends.
+        /// </summary>
+        public void PlayLand()
+        {
+            _isLanding = true;
+            AnimancerState state = _animancer.Play(_land, 0.1f);
+            state.Events(this).OnEnd = PlayRun;
+        }
+
         public void PlayFall()
         {
             // Falling is optional; with no clip, the current animation keeps playing.

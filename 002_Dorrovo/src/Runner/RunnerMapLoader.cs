@@ -22,7 +22,7 @@ namespace Dorrovo.Runner
 
         public async UniTask<RunnerMapView> LoadAsync(AssetReference reference)
         {
-            AssetLoadResult<GameObject> result = await _assetProvider.LoadAsyncAsset<GameObject>(reference);
+            IAsyncAsset<GameObject> result = await _assetProvider.LoadAsyncAsset<GameObject>(reference);
             if (result.TryGet(out GameObject prefab) == false)
             {
                 LogProvider.LogError($"Can't load runner map '{reference.RuntimeKey}'");

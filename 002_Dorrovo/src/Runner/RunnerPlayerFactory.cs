@@ -21,7 +21,7 @@ namespace Dorrovo.Runner
 
         public async UniTask<RunnerPlayerController> CreateAsync(Vector3 position, Transform parent)
         {
-            AssetLoadResult<GameObject> playerResult = await _assetProvider.LoadAsyncAsset<GameObject>(_runnerSettings.PlayerReference);
+            IAsyncAsset<GameObject> playerResult = await _assetProvider.LoadAsyncAsset<GameObject>(_runnerSettings.PlayerReference);
             if (playerResult.TryGet(out GameObject playerPrefab) == false)
             {
                 LogProvider.LogError($"Can't load runner player '{_runnerSettings.PlayerReference.RuntimeKey}'");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using Dorrovo.Assets;
 using UnityEngine;
@@ -134,7 +135,7 @@ namespace Dorrovo.Runner
 
         private async UniTask LoadPrefabAsync(string address, bool isObjectAddress)
         {
-            AssetRequestResult<GameObject> result =
+            IAsyncAsset<GameObject> result =
                 await _assetProvider.LoadAsyncAsset<GameObject>(address);
             // A failed load only logs; the address stays absent from the cache and spawning later
             // falls back or skips it.
@@ -152,7 +153,7 @@ namespace Dorrovo.Runner
 
         private async UniTask LoadDefaultFloorTileAsync()
         {
-            AssetRequestResult<GameObject> result =
+            IAsyncAsset<GameObject> result =
                 await _assetProvider.LoadAsyncAsset<GameObject>(_settings.DefaultFloorTile);
             if (!result.TryGet(out GameObject prefab))
             {

@@ -7,10 +7,11 @@ namespace Dorrovo.Worlds
         public override void InstallBindings()
         {
             // Each service is bound AsSingle, so every consumer in this container shares one
-            // provider, loader and factory.
+            // provider, loader, factory and saver.
             Container.Bind<WorldProvider>().AsSingle();
             Container.Bind<WorldLoader>().AsSingle();
             Container.Bind<WorldFactory>().AsSingle();
+            Container.Bind<WorldSaver>().AsSingle();
         }
     }
 }

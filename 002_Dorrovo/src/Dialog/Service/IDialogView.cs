@@ -8,6 +8,7 @@ namespace Dorrovo.Dialog.Service
     /// Abstraction over the dialog UI.
     /// <see cref="DialogRunner"/> only interacts with this interface,
     /// never with concrete UI classes.
+    /// Presentation side of dialogue; the service drives it step by step.
     /// </summary>
     public interface IDialogView
     {
@@ -15,12 +16,14 @@ namespace Dorrovo.Dialog.Service
         UniTask ShowLineAsync(ReplicaLine line, CancellationToken ct);
         /// <summary>
         /// Must return a 0-based index into visibleOptions.
+        /// Receives only the visible options; the returned int indexes into that array.
         /// </summary>
         UniTask<int> ShowChoicesAsync(ChoiceOption[] visibleOptions, CancellationToken ct);
         UniTask SetBackgroundAsync(string address, CancellationToken ct);
         UniTask WaitForClickAsync(CancellationToken ct);
         /// <summary>
         /// Takes no token, so the dialog can still be closed after cancellation.
+        /// Takes no token, so closing can still run after cancellation.
         /// </summary>
         UniTask CloseAsync();
     }

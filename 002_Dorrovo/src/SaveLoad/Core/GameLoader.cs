@@ -1,9 +1,6 @@
-using Dorrovo.Dialog.Core;
 using Dorrovo.Dialog.Save;
 using Dorrovo.Dialog.Service;
-using Dorrovo.Inventory;
 using Dorrovo.LoggerModule;
-using Dorrovo.Upgrades;
 using Dorrovo.Utils.PlayerPrefs;
 using Dorrovo.Worlds;
 

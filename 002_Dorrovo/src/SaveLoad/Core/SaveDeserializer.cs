@@ -1,16 +1,9 @@
-using Dorrovo.Currency.Save;
 using Dorrovo.Dialog.Save;
-using Dorrovo.Inventory.Save;
 using Dorrovo.LoggerModule;
-using Dorrovo.Quest.Save;
 using Dorrovo.SaveLoad.Core.MigrationsV0;
 using Dorrovo.SaveLoad.Data.Old;
-using Dorrovo.Shopping.Save;
-using Dorrovo.TowerData;
-using Dorrovo.Upgrades.Save;
 using Dorrovo.Utils;
 using Dorrovo.Utils.Random;
-using Dorrovo.Utils.Timer.Save;
 using UnityEngine;
 
 namespace Dorrovo.SaveLoad.Core

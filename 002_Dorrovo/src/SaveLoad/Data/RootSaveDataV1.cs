@@ -1,7 +1,6 @@
 using System;
 using Dorrovo.Dialog.Save;
 using Dorrovo.SaveLoad.Core;
-using Dorrovo.Utils.CreatureComponents;
 using Sirenix.OdinInspector;
 
 namespace Dorrovo.SaveLoad.Data

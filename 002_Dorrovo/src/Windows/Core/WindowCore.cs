@@ -7,7 +7,7 @@ namespace Dorrovo.Windows.Core
 {
     [RequireComponent(typeof(CanvasGroup))]
     public abstract class WindowCore
-        : MonoBehaviour, IWindowCore
+        : MonoBehaviour, IWindowCore, IWindowHandler
     {
         public abstract string WindowName { get; }
         public string WindowLayerName => WindowLayer.LayerName;

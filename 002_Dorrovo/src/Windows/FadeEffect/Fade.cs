@@ -42,7 +42,7 @@ namespace Dorrovo.Windows.FadeEffect
             
             _isInitialized = true;
             
-            AssetReference<FadeBehaviour> fadeAssetReference = await _assetProvider.LoadAsyncAsset<FadeBehaviour>(ADDRESS);
+            IAsyncAsset<FadeBehaviour> fadeAssetReference = await _assetProvider.LoadAsyncAsset<FadeBehaviour>(ADDRESS);
             
             if(!fadeAssetReference.TryGet(out FadeBehaviour fadeEffectPrefab))
                 throw new Exception($"Can't find asset '{ADDRESS}'");

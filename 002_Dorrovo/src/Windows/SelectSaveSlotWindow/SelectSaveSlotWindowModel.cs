@@ -108,7 +108,7 @@ namespace Dorrovo.Windows.SelectSaveSlotWindow
             }
             else
             {
-                var args = new NewGameCreatingStateArgs(slotIndex);
+                var args = new NewGameCreatingStateArgs(slotIndex, false);
                 _gameStateMachine.ChangeState<NewGameCreatingState, NewGameCreatingStateArgs>(args)
                     .Forget();
             }

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Dorrovo.Dialog.Save.Old;
-using Dorrovo.Quest.Save.Old;
-using Dorrovo.SaveLoad.Core.MigrationsV0.MigrationsList;
 using Dorrovo.SaveLoad.Data.Old;
 
 namespace Dorrovo.SaveLoad.Core.MigrationsV0

@@ -1,12 +1,6 @@
-using Dorrovo.Currency.Save;
 using Dorrovo.Dialog.Save;
-using Dorrovo.Inventory.Save;
-using Dorrovo.Quest.Save;
-using Dorrovo.Quest.Save.Old;
-using Dorrovo.Shopping.Save;
 using Dorrovo.SaveLoad.Data;
 using Dorrovo.SaveLoad.Data.Old;
-using Dorrovo.Upgrades.Save;
 
 namespace Dorrovo.SaveLoad.Core.MigrationsV0
 {

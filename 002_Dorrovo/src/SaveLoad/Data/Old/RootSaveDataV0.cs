@@ -1,17 +1,6 @@
 using System;
-using Dorrovo.Currency.Save;
-using Dorrovo.Currency.Save.Old;
 using Dorrovo.Dialog.Save;
-using Dorrovo.Inventory.Save;
-using Dorrovo.Quest.Save;
-using Dorrovo.Shopping.Save;
 using Dorrovo.SaveLoad.Core;
-using Dorrovo.TowerData;
-using Dorrovo.Upgrades.Save;
-using Dorrovo.Utils.CreatureComponents;
-using Dorrovo.Utils.Timer.Save;
-using Dorrovo.Utils.Timer.Save.Old;
-using Dorrovo.Windows.Tutorial;
 using Sirenix.OdinInspector;
 
 namespace Dorrovo.SaveLoad.Data.Old

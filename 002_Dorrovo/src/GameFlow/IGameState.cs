@@ -1,0 +1,9 @@
+namespace Dorrovo.GameFlow
+{
+    /// <summary>
+    /// Marks the states the game state machine holds.
+    /// </summary>
+    public interface IGameState
+    {
+    }
+}
