@@ -110,7 +110,7 @@ namespace Dorrovo.Host
             {
                 output.WriteLine($"[{window.name}]");
                 foreach (TMP_Text text in window.GetComponentsInChildren<TMP_Text>())
-                    output.WriteLine($"  {text.name}: {text.text}");
+                    output.WriteLine($"  {text.name}: {text.text.Replace("\n", " | ")}");
                 foreach (Button button in window.GetComponentsInChildren<Button>())
                     output.WriteLine($"  ({button.name}){(button.interactable ? "" : " disabled")}");
                 foreach (Slider slider in window.GetComponentsInChildren<Slider>())

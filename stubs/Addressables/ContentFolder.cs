@@ -84,6 +84,8 @@ namespace UnityEngine.AddressableAssets
         {
             foreach (JToken name in outline["components"] ?? new JArray())
                 target.AddComponent(FindType(name.ToString()));
+            if (outline["size"] is JArray size)
+                target.AddComponent<RectTransform>().sizeDelta = new Vector2((float)size[0], (float)size[1]);
             if (outline["position"] is JArray p)
                 target.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0f);
             foreach (JObject child in (outline["children"] ?? new JArray()).Cast<JObject>())
@@ -118,7 +120,7 @@ namespace UnityEngine.AddressableAssets
                     field.SetValue(owner, type.IsArray ? array : Activator.CreateInstance(type, array));
                 }
                 else if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && place != null)
-                    field.SetValue(owner, FindOrAdd(place, field.Name, type));
+                    field.SetValue(owner, FindOrAdd(place, field.Name, type, Cloner.SerializedFields(owner.GetType()).Select(f => Simple(f.Name)).ToList()));
                 else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
                     field.SetValue(owner, LoadAsset(type));
                 else if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject) && !type.IsAbstract)
@@ -132,14 +134,16 @@ namespace UnityEngine.AddressableAssets
             return art;
         }
 
-        private static Object FindOrAdd(Transform place, string fieldName, Type type)
+        /// <summary>A named child, else the owner's own object or below it (not an object named for another field), else a new child.</summary>
+        private static Object FindOrAdd(Transform place, string fieldName, Type type, List<string> fieldNames)
         {
             string wanted = Simple(fieldName);
             Transform named = place.SelfAndDescendants().Skip(1).FirstOrDefault(t => Simple(t.name) == wanted);
             if (type == typeof(GameObject))
                 return named ? named.gameObject : new GameObject(fieldName.TrimStart('_'), place).gameObject;
             Component found = named ? named.GetComponent(type) : null;
-            found ??= place.gameObject.GetComponentInChildren(type, true);
+            found ??= place.GetComponent(type) ?? place.gameObject.GetComponentsInChildren<Component>(true)
+                .FirstOrDefault(c => type.IsInstanceOfType(c) && !fieldNames.Contains(Simple(c.name)));
             if (found) return found;
             Type concrete = type.IsAbstract ? FindConcrete(type) : type;
             if (concrete == null) return null;

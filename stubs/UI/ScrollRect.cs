@@ -10,9 +10,10 @@ namespace UnityEngine.UI
         private RectTransform _viewport;
         private Vector2 _normalizedPosition = new Vector2(0f, 1f);
 
+        /// <summary>The first child when none is set: a placeholder prefab names no content.</summary>
         public RectTransform content
         {
-            get => _content;
+            get => _content ? _content : transform.childCount > 0 ? transform.GetChild(0) as RectTransform : null;
             set => _content = value;
         }
 
@@ -46,13 +47,14 @@ namespace UnityEngine.UI
         private void SetNormalizedPosition(Vector2 position)
         {
             _normalizedPosition = position;
-            if (!_content) return;
+            RectTransform content = this.content;
+            if (!content) return;
             RectTransform view = viewport;
             Vector2 viewSize = view ? view.rect.size : Vector2.zero;
-            float hiddenWidth = Mathf.Max(0f, _content.rect.width - viewSize.x);
-            float hiddenHeight = Mathf.Max(0f, _content.rect.height - viewSize.y);
+            float hiddenWidth = Mathf.Max(0f, content.rect.width - viewSize.x);
+            float hiddenHeight = Mathf.Max(0f, content.rect.height - viewSize.y);
             // The content moves left as x grows and up as y falls (y = 1 shows its top).
-            _content.anchoredPosition = new Vector2(-position.x * hiddenWidth, (1f - position.y) * hiddenHeight);
+            content.anchoredPosition = new Vector2(-position.x * hiddenWidth, (1f - position.y) * hiddenHeight);
         }
     }
 }

@@ -55,11 +55,30 @@ namespace UnityEngine
         /// <summary>The one-shot clips played, with their volume scale.</summary>
         public readonly List<(AudioClip clip, float volume)> OneShots = new List<(AudioClip, float)>();
 
-        public void Play() => isPlaying = clip != null;
+        public AudioSource() => EngineLoop.Update += Advance;
+
+        public void Play()
+        {
+            time = 0f;
+            isPlaying = clip != null;
+        }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = clip != null;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => OneShots.Add((clip, volumeScale));
+
+        /// <summary>Audio runs in real time: a clip that does not loop stops after its length.</summary>
+        private void Advance()
+        {
+            if (!this) { EngineLoop.Update -= Advance; return; }
+            if (!isPlaying) return;
+            time += Time.unscaledDeltaTime;
+            if (time >= clip.length)
+            {
+                if (loop) time -= clip.length;
+                else isPlaying = false;
+            }
+        }
     }
 
     public sealed class Camera : Behaviour

@@ -14,24 +14,31 @@ namespace Dorrovo.GameFlow
         private readonly GameStateMachine _gameStateMachine;
         private readonly GameLoader _gameLoader;
         private readonly RunnerProgressService _runnerProgressService;
+        private readonly GameSaver _gameSaver;
+        private readonly SaveProvider _saveProvider;
 
         public NewGameCreatingState(
             GameStateMachine gameStateMachine,
             GameLoader gameLoader,
-            RunnerProgressService runnerProgressService)
+            RunnerProgressService runnerProgressService,
+            GameSaver gameSaver,
+            SaveProvider saveProvider)
         {
             _gameStateMachine = gameStateMachine;
             _gameLoader = gameLoader;
             _runnerProgressService = runnerProgressService;
+            _gameSaver = gameSaver;
+            _saveProvider = saveProvider;
         }
 
         /// <summary>
-        /// The args are not read here, so the slot index and fast-start flag do not change what
-        /// happens.
+        /// The new game is saved into the chosen manual slot; the fast-start flag does not change
+        /// what happens.
         /// </summary>
         public UniTask Enter(NewGameCreatingStateArgs args)
         {
             _gameLoader.CreateNewGame();
+            _gameSaver.Save(_saveProvider.GetManualSaveSlotInfo(args.SaveSlotIndex).SaveKey);
             // Progress is reset before RunnerState enters, because that state reads
             // CurrentLevelIndex to pick the level.
             _runnerProgressService.ResetProgress();

@@ -36,10 +36,8 @@ namespace Dorrovo.Windows.MainMenuWindow
         public void OnStartClick()
         {
             _audioService.PlayUi(SfxId.Confirm);
-            // Starts a new game with 0 and false as the state arguments.
-            var args =  new NewGameCreatingStateArgs(0, false);
-            // The state change is not awaited, so the click handler returns at once.
-            _gameStateMachine.ChangeState<NewGameCreatingState, NewGameCreatingStateArgs>(args).Forget();
+            // Opens the save slots; the slot window starts a new game or loads a save.
+            _selectSaveSlotWindowPresenter.ShowWindowOnTop();
         }
 
         public void OnSettingsClick()

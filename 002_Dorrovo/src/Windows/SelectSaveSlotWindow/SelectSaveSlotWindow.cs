@@ -46,6 +46,15 @@ namespace Dorrovo.Windows.SelectSaveSlotWindow
             }
 
             _model.UpdateNavigation();
+
+            // The selected button shows the selected colour, the others the normal one.
+            int selectedIndex = _model.GetSelectedIndex();
+            for (var index = 0; index < SlotButtons.Length; index++)
+            {
+                SlotButtons[index].Button.Background.color = index == selectedIndex ? Settings.SelectedColor : Settings.NormalColor;
+            }
+
+            BackButton.Background.color = selectedIndex == SlotButtons.Length ? Settings.SelectedColor : Settings.NormalColor;
         }
 
         private void Update()

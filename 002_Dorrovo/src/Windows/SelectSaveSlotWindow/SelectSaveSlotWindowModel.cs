@@ -3,6 +3,7 @@ using Cysharp.Threading.Tasks;
 using Dorrovo.Audio;
 using Dorrovo.GameFlow;
 using Dorrovo.SaveLoad.Core;
+using UnityEngine.InputSystem;
 
 namespace Dorrovo.Windows.SelectSaveSlotWindow
 {
@@ -63,6 +64,18 @@ namespace Dorrovo.Windows.SelectSaveSlotWindow
 
         public void UpdateNavigation()
         {
+            Keyboard keyboard = Keyboard.current;
+
+            if (keyboard.upArrowKey.wasPressedThisFrame || keyboard.wKey.wasPressedThisFrame)
+            {
+                MoveSelection(-1);
+            }
+
+            if (keyboard.downArrowKey.wasPressedThisFrame || keyboard.sKey.wasPressedThisFrame)
+            {
+                MoveSelection(1);
+            }
+
             if (IsAnyButtonDown())
             {
                 ActivateSelected();
@@ -71,8 +84,9 @@ namespace Dorrovo.Windows.SelectSaveSlotWindow
 
         private bool IsAnyButtonDown()
         {
-            // Always false, so UpdateNavigation never activates anything.
-            return false;
+            // Enter or Space activates the selected button.
+            Keyboard keyboard = Keyboard.current;
+            return keyboard.enterKey.wasPressedThisFrame || keyboard.spaceKey.wasPressedThisFrame;
         }
 
         private void MoveSelection(int delta)
