@@ -84,6 +84,9 @@ namespace UnityEngine.AddressableAssets
         {
             foreach (JToken name in outline["components"] ?? new JArray())
                 target.AddComponent(FindType(name.ToString()));
+            // A prefab's own serialized values: "values": {"ComponentType": {"Field": value}}.
+            foreach (JProperty values in (outline["values"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                JsonUtility.FromJsonOverwrite(values.Value.ToString(), target.GetComponent(FindType(values.Name)));
             if (outline["size"] is JArray size)
                 target.AddComponent<RectTransform>().sizeDelta = new Vector2((float)size[0], (float)size[1]);
             if (outline["position"] is JArray p)

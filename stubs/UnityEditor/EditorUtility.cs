@@ -16,5 +16,18 @@ namespace UnityEditor
 
         public static void SetDirty(UnityEngine.Object target) => Dirty.Add(target);
     }
+
+    public static class AssetDatabase
+    {
+        /// <summary>Stand-in only: how many times the assets were saved.</summary>
+        public static int SaveCount { get; private set; }
+
+        static AssetDatabase()
+        {
+            UnityEngine.EngineLoop.Resetting += () => SaveCount = 0;
+        }
+
+        public static void SaveAssets() => SaveCount++;
+    }
 }
 #endif

@@ -1,6 +1,7 @@
 using Dorrovo.Account;
 using Dorrovo.Audio;
 using Dorrovo.Cameras;
+using Dorrovo.Dialog;
 using Dorrovo.Dialog.Cheats;
 using Dorrovo.Runner.Cheats;
 using Dorrovo.SaveLoad.Core;
@@ -31,6 +32,7 @@ namespace Dorrovo.GameFlow
         private readonly CameraProvider _cameraProvider;
         private readonly DialogCheatLoader _dialogCheatLoader;
         private readonly RunnerCheatLoader _runnerCheatLoader;
+        private readonly DialogRepository _dialogRepository;
 
         public AccountLoadingState(
             PrefsSetupService prefsSetupService,
@@ -45,7 +47,8 @@ namespace Dorrovo.GameFlow
             Fade fade,
             CameraProvider cameraProvider,
             DialogCheatLoader dialogCheatLoader,
-            RunnerCheatLoader runnerCheatLoader)
+            RunnerCheatLoader runnerCheatLoader,
+            DialogRepository dialogRepository)
         {
             _prefsSetupService = prefsSetupService;
             _gameStateMachine = gameStateMachine;
@@ -60,6 +63,7 @@ namespace Dorrovo.GameFlow
             _cameraProvider = cameraProvider;
             _dialogCheatLoader = dialogCheatLoader;
             _runnerCheatLoader = runnerCheatLoader;
+            _dialogRepository = dialogRepository;
         }
 
         public async UniTask Enter()
@@ -86,6 +90,8 @@ namespace Dorrovo.GameFlow
             _playTimeTracker.StartTracker();
             // View prefabs must be loaded before the main menu state shows any window.
             await _viewPrefabLoader.LoadViewPrefabs();
+            // Every dialog is loaded and its conditions validated before the menu shows.
+            await _dialogRepository.PreloadAllAsync();
             // Not awaited, so the transition runs without this Enter method waiting on it.
             _gameStateMachine.ChangeState<MainMenuState>().Forget();
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using Dorrovo.Cheats.Components;
 using Dorrovo.Cheats.Core;
@@ -41,6 +42,18 @@ namespace Dorrovo.Dialog.Cheats
 
         public void LoadCheats()
         {
+            _dialogIdDropdown = _cheatProvider.GetStringDropdown("Dialog Id", category: CheatCategory.Dialog);
+            _dialogIdDropdown.SetDropdownValues(_csvDatabase.Dialogs.Select(entry => entry.DialogId).ToList());
+            _cheatProvider.AddAction("Launch Dialog", LaunchDialog, CheatCategory.Dialog);
+            _cheatProvider.AddAction("Mark Seen", MarkSeen, CheatCategory.Dialog);
+            _cheatProvider.AddAction("Reset All Seen", ResetAllSeen, CheatCategory.Dialog);
+
+            _itemIdDropdown = _cheatProvider.GetStringDropdown("Item Id", category: CheatCategory.Items);
+            _itemIdDropdown.SetDropdownValues(_itemStaticDataProvider.GetItemIds());
+            _itemAmountField = _cheatProvider.GetInt("Item Amount", 1, CheatCategory.Items);
+            _cheatProvider.AddAction("Give Item", GiveItem, CheatCategory.Items);
+            _cheatProvider.AddAction("Remove Item", RemoveItem, CheatCategory.Items);
+            _cheatProvider.AddAction("Clear Items", ClearItems, CheatCategory.Items);
         }
 
         private CheatStringDropdown _dialogIdDropdown;

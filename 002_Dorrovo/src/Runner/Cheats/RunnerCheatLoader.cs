@@ -1,4 +1,5 @@
 using Cysharp.Threading.Tasks;
+using Dorrovo.Cheats.Components;
 using Dorrovo.Cheats.Core;
 using Dorrovo.GameFlow;
 using UnityEngine;
@@ -37,11 +38,17 @@ namespace Dorrovo.Runner.Cheats
 
         public void LoadCheats()
         {
+            _cheatProvider.AddAction("Start Runner", StartRunner, CheatCategory.Runner);
+            _cheatProvider.AddAction("Stop Runner", StopRunner, CheatCategory.Runner);
+            _cheatProvider.AddIntAction("Load Level", LoadLevel, 0, CheatCategory.Runner);
+            _cheatProvider.AddAction("Complete Level", CompleteLevel, CheatCategory.Runner);
+            _cheatProvider.AddAction("Fail Level", FailLevel, CheatCategory.Runner);
         }
 
         private void StartRunner()
         {
             _runnerProgressService.ResetProgress();
+            _runnerTutorialService.ResetProgress();
             _gameStateMachine.ChangeState<RunnerState>().Forget();
         }
 

@@ -17,6 +17,8 @@ namespace Dorrovo.SaveLoad.Core
         private readonly Serializer<VersionSaveData> _versionSerializer = new Serializer<VersionSaveData>();
 
         public readonly Serializer<Data.RootSaveDataV1> SaveSerializerV1 = new Serializer<Data.RootSaveDataV1>();
+        private readonly Serializer<RootSaveDataV0> _saveSerializerV0 = new Serializer<RootSaveDataV0>();
+        private readonly MigrationPipelineV0 _migrationPipelineV0 = new MigrationPipelineV0();
 
         private readonly IRandom _random;
 
@@ -61,7 +63,18 @@ namespace Dorrovo.SaveLoad.Core
 					
                     break;
                 }
-                // Saves with any other version string, including V0, are rejected here.
+                case nameof(RootSaveDataV0):
+                {
+                    if (!_saveSerializerV0.TryDeserialize(rawData, out RootSaveDataV0 dataV0, out string error))
+                    {
+                        LogProvider.LogError($"Failed to deserialize '{saveVersion}': '{error}'");
+                        return false;
+                    }
+
+                    data = _migrationPipelineV0.ApplyAndConvert(dataV0);
+                    break;
+                }
+                // Saves with any other version string are rejected here.
                 default:
                 {
                     LogProvider.LogError($"Unknown version: '{saveVersion}'");

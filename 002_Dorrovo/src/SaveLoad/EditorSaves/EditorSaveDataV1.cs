@@ -1,4 +1,5 @@
 using System;
+using Dorrovo.LoggerModule;
 using Dorrovo.SaveLoad.Core;
 using Dorrovo.SaveLoad.Data;
 using Dorrovo.Utils.Extensions;
@@ -35,6 +36,14 @@ namespace Dorrovo.SaveLoad.EditorSaves
         [Button]
         public void Load()
         {
+            if (EditorContextResolver.TryResolve(out GameLoader gameLoader))
+            {
+                gameLoader.LoadGame(SaveData);
+            }
+            else
+            {
+                LogProvider.LogError("Failed to resolve GameLoader for loading save");
+            }
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Threading;
 using Cysharp.Threading.Tasks;
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
 using UnityEngine;
 
 namespace Dorrovo.Utils.AutoSaveScriptableObjects
@@ -14,6 +17,7 @@ namespace Dorrovo.Utils.AutoSaveScriptableObjects
 
         public static void SaveWithDelay(AutoSaveType autoSaveType)
         {
+            SaveAsync(autoSaveType).Forget();
         }
 
         private static async UniTask SaveAsync(AutoSaveType autoSaveType)
@@ -56,6 +60,9 @@ namespace Dorrovo.Utils.AutoSaveScriptableObjects
 
         public static void Save()
         {
+#if UNITY_EDITOR
+            AssetDatabase.SaveAssets();
+#endif
         }
     }
 }

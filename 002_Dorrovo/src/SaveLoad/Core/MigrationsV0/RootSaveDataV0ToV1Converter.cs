@@ -13,7 +13,7 @@ namespace Dorrovo.SaveLoad.Core.MigrationsV0
         {
             return new RootSaveDataV1
             {
-                RootSaveDataVersion = nameof(RootSaveDataV0),
+                RootSaveDataVersion = nameof(RootSaveDataV1),
                 LastSaveTime = data.LastSaveTime,
                 
                 ProjectVersion = data.ProjectVersion,
