@@ -25,19 +25,15 @@ namespace Dorrovo.Tests
     /// <summary>The cheat panel's jobs, played through the host's boot and its cheat command.</summary>
     public sealed class CheatJobTests
     {
-        private static T Get<T>() => SceneContext.Current.Container.Resolve<T>();
+        private static T Get<T>() => TestGame.Get<T>();
 
         private static void Do(params string[] commands)
         {
             foreach (string command in commands)
-                HostCommands.Execute(command, TextWriter.Null);
+                Play.Do(command);
         }
 
-        private static void Boot()
-        {
-            GameHost.Boot();
-            EngineLoop.RunSeconds(1f);
-        }
+        private static void Boot() => Play.Boot();
 
         private static DialogWindow Dialog() => Object.FindObjectsOfType<DialogWindow>().LastOrDefault();
 

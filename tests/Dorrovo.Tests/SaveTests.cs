@@ -30,21 +30,9 @@ namespace Dorrovo.Tests
     {
         private static readonly DateTime OldTime = new DateTime(2021, 3, 4, 5, 6, 0);
 
-        /// <summary>The project and scene containers as the game installs them, without the bootstrappers.</summary>
         private static DiContainer Contexts()
         {
-            EngineLoop.Reset();
-            CheatContainer.Clear();
-            var project = new GameObject("ProjectContext");
-            project.SetActive(false);
-            var projectInstaller = project.AddComponent<ProjectInstaller>();
-            ContentFolder.FillAssets(projectInstaller);
-            ProjectContext.Create(project, projectInstaller);
-            var scene = new GameObject("SceneContext");
-            scene.SetActive(false);
-            var sceneInstaller = scene.AddComponent<SceneInstaller>();
-            ContentFolder.FillAssets(sceneInstaller);
-            DiContainer container = SceneContext.Create(scene, sceneInstaller).Container;
+            DiContainer container = TestGame.Start();
             container.Resolve<PrefsSetupService>().Setup();
             return container;
         }
