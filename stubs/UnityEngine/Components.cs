@@ -29,6 +29,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => _floats[name] = value;
         public void SetFloat(int id, float value) => _floats[id.ToString()] = value;
         public float GetFloat(string name) => _floats.TryGetValue(name, out float v) ? v : 0f;
+        public float GetFloat(int id) => GetFloat(id.ToString());
         public void SetColor(string name, Color value) => color = value;
     }
 

@@ -62,6 +62,7 @@ namespace Dorrovo.Audio
         {
             if (id == MusicId.None)
             {
+                Stop();
                 return;
             }
 

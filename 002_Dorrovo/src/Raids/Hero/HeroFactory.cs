@@ -40,7 +40,7 @@ namespace Dorrovo.Raids.Hero
 
             // Instantiating through the container lets HeroView.Construct receive RaidSettings.
             var view = _instantiator.InstantiatePrefabForComponent<HeroView>(gameObject,position,Quaternion.identity,parent);
-            return new global::Dorrovo.Raids.Hero.Hero(view,_destructionService);
+            return new global::Dorrovo.Raids.Hero.Hero(view,_destructionService,_raidSettings);
         }
     }
 }

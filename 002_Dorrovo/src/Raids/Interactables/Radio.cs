@@ -1,5 +1,7 @@
+using System;
 using Dorrovo.Audio;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 namespace Dorrovo.Raids.Interactables
 {
@@ -37,6 +39,8 @@ namespace Dorrovo.Raids.Interactables
 
         public void OnUpdate(float deltaTime)
         {
+            if (Keyboard.current.eKey.wasPressedThisFrame)
+                Interact();
         }
 
         public void Interact()
@@ -48,7 +52,10 @@ namespace Dorrovo.Raids.Interactables
 
         private MusicId GetNextMusicId()
         {
-            return _audioService.CurrentMusicId;
+            // The stations follow the MusicId order and wrap to None, which turns the radio off.
+            var musicIds = (MusicId[])Enum.GetValues(typeof(MusicId));
+            int index = GetIndexOf(musicIds, _audioService.CurrentMusicId);
+            return musicIds[(index + 1) % musicIds.Length];
         }
 
         private string GetDescription()

@@ -1,6 +1,7 @@
 using Dorrovo.Raids.Destructibles;
 using Dorrovo.Raids.Hero;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 namespace Dorrovo.Raids.Interactables
 {
@@ -43,6 +44,8 @@ namespace Dorrovo.Raids.Interactables
 
         public void OnUpdate(float deltaTime)
         {
+            if (Keyboard.current.eKey.wasPressedThisFrame)
+                Interact();
         }
 
         /// <summary>
