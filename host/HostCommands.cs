@@ -69,7 +69,8 @@ namespace Dorrovo.Host
         /// <summary>The player touches the object, as physics reports a trigger contact to both sides.</summary>
         public static void Touch(GameObject target)
         {
-            Collider player = Object.FindObjectsOfType<Rigidbody>().Select(body => body.GetComponentInChildren<Collider>())
+            Collider player = Object.FindObjectsOfType<Rigidbody>().OrderBy(body => !body.CompareTag("Player"))
+                .Select(body => body.GetComponentInChildren<Collider>())
                 .FirstOrDefault(collider => collider != null);
             Collider other = target.GetComponentInChildren<Collider>();
             target.SendMessage("OnTriggerEnter", player, SendMessageOptions.DontRequireReceiver);

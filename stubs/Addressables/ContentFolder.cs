@@ -87,6 +87,8 @@ namespace UnityEngine.AddressableAssets
             // A prefab's own serialized values: "values": {"ComponentType": {"Field": value}}.
             foreach (JProperty values in (outline["values"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                 JsonUtility.FromJsonOverwrite(values.Value.ToString(), target.GetComponent(FindType(values.Name)));
+            if (outline["tag"] != null)
+                target.tag = outline["tag"].ToString();
             if (outline["size"] is JArray size)
                 target.AddComponent<RectTransform>().sizeDelta = new Vector2((float)size[0], (float)size[1]);
             if (outline["position"] is JArray p)
@@ -162,5 +164,15 @@ namespace UnityEngine.AddressableAssets
                 .FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
 
         private static string Simple(string name) => name.Replace("_", "").ToLowerInvariant();
+
+        /// <summary>A settings asset names a text file of Content/ by its path, for a TextAsset reference.</summary>
+        public sealed class TextAssetByPath : Newtonsoft.Json.JsonConverter<TextAsset>
+        {
+            public override TextAsset ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, TextAsset existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer serializer)
+                => reader.Value is string path ? (TextAsset)Load(path, typeof(TextAsset)) : existingValue;
+
+            public override void WriteJson(Newtonsoft.Json.JsonWriter writer, TextAsset value, Newtonsoft.Json.JsonSerializer serializer)
+                => writer.WriteValue(value?.name);
+        }
     }
 }

@@ -48,6 +48,7 @@ namespace UnityEngine
         {
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             ContractResolver = new UnityContractResolver(),
+            Converters = { new AddressableAssets.ContentFolder.TextAssetByPath() },
         };
 
         public static string ToJson(object obj, bool prettyPrint = false)

@@ -153,9 +153,12 @@ namespace UnityEngine
                     yield return t;
         }
 
+        /// <summary>Active in the hierarchy; a loaded prefab counts by its own flags, though it lies under the inactive prefab storage.</summary>
+        private bool ActiveForSearch => gameObject.activeSelf && (parent == null || parent == EngineLoop.PrefabStorage || parent.ActiveForSearch);
+
         internal void Collect<T>(List<T> result, bool includeInactive)
         {
-            if (!includeInactive && !gameObject.activeInHierarchy) return;
+            if (!includeInactive && !ActiveForSearch) return;
             result.AddRange(gameObject.GetComponents<T>());
             foreach (Transform child in Children.ToArray())
                 child.Collect(result, includeInactive);

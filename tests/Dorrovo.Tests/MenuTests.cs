@@ -5,7 +5,7 @@ using Dorrovo.Audio;
 using Dorrovo.SaveLoad.Core;
 using Dorrovo.Windows.CreditsWindow;
 using Dorrovo.Windows.MainMenuWindow;
-using Dorrovo.Windows.RunnerWindow;
+using Dorrovo.Windows.DialogWindow;
 using Dorrovo.Windows.SelectSaveSlotWindow;
 using Dorrovo.Windows.SettingsWindow;
 using UnityEngine;
@@ -95,7 +95,7 @@ namespace Dorrovo.Tests
 
             Assert.True(container.Resolve<SaveProvider>().GetManualSaveSlotInfo(1).TryGetSaveData(out _));
             Assert.False(container.Resolve<SaveProvider>().GetManualSaveSlotInfo(0).TryGetSaveData(out _));
-            Assert.NotNull(Play.Window<RunnerWindow>());
+            Assert.NotNull(Play.Window<DialogWindow>());
         }
 
         [Fact]

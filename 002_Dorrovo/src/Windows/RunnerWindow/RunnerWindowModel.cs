@@ -470,7 +470,7 @@ namespace Dorrovo.Windows.RunnerWindow
 
             // Current health is passed on so the next level can start with it.
             _runnerProgressService.AdvanceLevel(_currentHealth);
-            _runnerRestartService.RestartAsync().Forget();
+            _gameStateMachine.ChangeState<RunnerState>().Forget();
         }
     }
 }
