@@ -12,7 +12,9 @@ using Dorrovo.Runner;
 using Dorrovo.SaveLoad.Core;
 using Dorrovo.Windows.DialogWindow;
 using Dorrovo.Windows.MainMenuWindow;
+using Dorrovo.Windows.RunnerDefeatWindow;
 using Dorrovo.Worlds;
+using MoreMountains.Feedbacks;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -146,36 +148,95 @@ namespace Dorrovo.Tests
             Assert.Equal(0, Get<Inventory>().GetCount("key"));
         }
 
+        private static RunnerData Runner() => Get<RunnerProvider>().TryGetRunner(out RunnerData runner) ? runner : null;
+
+        /// <summary>Presses Space until the dialog window has closed.</summary>
+        private static void EndDialog()
+        {
+            for (int i = 0; i < 20 && Dialog() != null; i++)
+                Do("tap Space", "wait 0.1");
+            Do("wait 0.5");
+        }
+
+        private static void NoErrors() => Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("[Error]") || l.StartsWith("[Exception]"));
+
         [Fact]
-        public void StartRunnerBeginsAtTheFirstLevelWithTheTutorialReset()
+        public void StartRunnerBuildsTheFirstLevelWithTheTutorialReset()
         {
             Boot();
-            Get<RunnerProgressService>().JumpToLevel(2);
+            Get<RunnerProgressService>().JumpToLevel(1);
             Get<AccountProvider>().SetJumpTutorialCompleted(true);
-            Do("cheat Start Runner", "wait 0.5");
+            Do("cheat Start Runner", "wait 1.5");
 
             Assert.Equal(0, Get<RunnerProgressService>().CurrentLevelIndex);
             Assert.False(Get<AccountProvider>().IsJumpTutorialCompleted);
+            Assert.True(Runner().Player != null && Runner().Map != null);
+            Assert.Equal("Three parcels, one scooter. Keep to your lanes.", Dialog().DialogText.text);
+            NoErrors();
         }
 
         [Fact]
-        public void StopRunnerGoesBackToTheMainMenu()
+        public void StopRunnerGoesBackToTheMenuAndDestroysThePlayerAndMap()
         {
             Boot();
             MainMenuWindow bootMenu = Object.FindObjectOfType<MainMenuWindow>();
-            Do("cheat Start Runner", "wait 0.5", "cheat Stop Runner", "wait 1");
+            Do("cheat Start Runner", "wait 1.5");
+            EndDialog();
+            RunnerData runner = Runner();
+            Do("cheat Stop Runner", "wait 1");
 
-            Assert.NotSame(bootMenu, Object.FindObjectsOfType<MainMenuWindow>().Single());
-            Assert.False(Get<RunnerProvider>().TryGetRunner(out _));
+            Assert.True(Object.FindObjectsOfType<MainMenuWindow>().Single(m => m != bootMenu).isActiveAndEnabled);
+            Assert.True(runner.Player == null && runner.Map == null);
+            Assert.Null(Runner());
+            NoErrors();
         }
 
         [Fact]
-        public void LoadLevelJumpsToTheGivenLevel()
+        public void LoadLevelEntersTheLevelOfThatIndex()
         {
             Boot();
-            Do("cheat Load Level 2", "wait 0.5");
+            Do("cheat Load Level 1", "wait 1.5");
 
-            Assert.Equal(2, Get<RunnerProgressService>().CurrentLevelIndex);
+            Assert.Equal(1, Get<RunnerProgressService>().CurrentLevelIndex);
+            Assert.NotNull(Runner().Player);
+            Assert.Equal("Gate Guard", Dialog().SpeakerNameLabel.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void CompleteLevelGeneratesTheTrackToItsEndAndMovesThePlayerToTheFinish()
+        {
+            Boot();
+            Do("cheat Start Runner", "wait 1.5");
+            EndDialog();
+            var track = Get<RunnerTrackGeneratorService>();
+            Assert.Equal(float.MaxValue, track.FinishZ);
+
+            Do("cheat Complete Level");
+            // Eight 20 m rows: the last tile starts at 140 and ends at the finish.
+            Assert.Equal(160f, track.FinishZ);
+            Assert.Equal(160f, Runner().Player.transform.position.z);
+            Assert.Contains(Object.FindObjectsOfType<RunnerTile>(), t => t.transform.position.z == 140f);
+            Do("wait 2.5");
+            Assert.Equal("Not bad. The harbor run is next.", Dialog().DialogText.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void FailLevelKillsThePlayerThenShowsTheDefeatWindowAfterTheDelay()
+        {
+            Boot();
+            Do("cheat Start Runner", "wait 1.5");
+            EndDialog();
+            RunnerData runner = Runner();
+            Do("cheat Fail Level", "wait 0.1");
+
+            Assert.False(runner.Player.enabled);
+            Assert.True(runner.Map.DeathCamera.gameObject.activeSelf);
+            Assert.Null(Play.Window<RunnerDefeatWindow>());
+            Do("wait 2");
+            Assert.NotNull(Play.Window<RunnerDefeatWindow>());
+            NoErrors();
         }
 
         [Fact]
@@ -187,6 +248,37 @@ namespace Dorrovo.Tests
 
             Assert.Empty(Debug.Lines.Skip(lines));
             Assert.True(Object.FindObjectsOfType<MainMenuWindow>().Single().isActiveAndEnabled);
+        }
+
+        [Fact]
+        public void SkipDialogsSkipsTheOutroAndTheNextIntro()
+        {
+            Boot();
+            // The level's entry registers the cheat; its intro was already read.
+            Do("cheat Start Runner", "wait 1.5", "cheat Skip Dialogs true");
+            EndDialog();
+            Do("cheat Complete Level");
+
+            for (int i = 0; i < 40; i++, Do("wait 0.1"))
+                Assert.Null(Dialog());
+            Assert.Equal(1, Get<RunnerProgressService>().CurrentLevelIndex);
+            Assert.True(Runner().Player.enabled);
+        }
+
+        [Fact]
+        public void InfiniteHealthIgnoresEvenLethalDamage()
+        {
+            Boot();
+            CheatContainer.GetBool("Infinite Health", false, CheatCategory.Runner);
+            Do("cheat Infinite Health true", "cheat Start Runner", "wait 1.5");
+            EndDialog();
+            RunnerData runner = Runner();
+            Do("cheat Fail Level", "touch Barrier1", "wait 2.5");
+
+            Assert.True(runner.Player.enabled);
+            Assert.False(runner.Map.DeathCamera.gameObject.activeSelf);
+            Assert.Equal(0, runner.Health.transform.Find("DamageFeedback").GetComponent<MMF_Player>().PlayCount);
+            Assert.Null(Play.Window<RunnerDefeatWindow>());
         }
 
         [Fact]
