@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public sealed class Sprite : Object { }
     public class Texture : Object { }
-    public sealed class Texture2D : Texture { }
     public class Mesh : Object { }
 
     public class Material : Object
@@ -30,7 +29,6 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => _floats[id.ToString()] = value;
         public float GetFloat(string name) => _floats.TryGetValue(name, out float v) ? v : 0f;
         public float GetFloat(int id) => GetFloat(id.ToString());
-        public void SetColor(string name, Color value) => color = value;
     }
 
     public sealed class Shader : Object
@@ -85,10 +83,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
     public static class Screen
@@ -109,7 +103,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -179,7 +172,6 @@ namespace UnityEngine
     }
 
     public sealed class BoxCollider : Collider { }
-    public sealed class SphereCollider : Collider { }
     public sealed class CapsuleCollider : Collider { }
 
     public class Collider2D : Component
@@ -190,8 +182,6 @@ namespace UnityEngine
         public Vector2 ClosestPoint(Vector2 position) => transform.position;
     }
 
-    public sealed class BoxCollider2D : Collider2D { }
-    public sealed class CircleCollider2D : Collider2D { }
 
     public sealed class Collision
     {
@@ -217,8 +207,6 @@ namespace UnityEngine
     {
         public static void ForceUpdateCanvases() { }
         public float scaleFactor { get; set; } = 1f;
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -116,11 +116,8 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static int targetFrameRate = -1;
         public static string version = "1.0";
         public static string productName = "Dorrovo";
-        public static string persistentDataPath = System.IO.Path.GetTempPath();
         public static bool HasQuit { get; private set; }
         public static event Action quitting;
 
@@ -133,8 +130,6 @@ namespace UnityEngine
         private static readonly Dictionary<LogType, StackTraceLogType> StackTraces = new Dictionary<LogType, StackTraceLogType>();
         public static StackTraceLogType GetStackTraceLogType(LogType type) => StackTraces.TryGetValue(type, out StackTraceLogType t) ? t : StackTraceLogType.ScriptOnly;
         public static void SetStackTraceLogType(LogType type, StackTraceLogType stackTraceType) => StackTraces[type] = stackTraceType;
-
-        public static void OpenURL(string url) => Debug.Log($"OpenURL {url}");
 
         internal static void Reset()
         {
@@ -163,15 +158,7 @@ namespace UnityEngine
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition) Write(LogType.Assert, message ?? "Assertion failed");
-        }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
 
         private static void Write(LogType type, object message)
         {

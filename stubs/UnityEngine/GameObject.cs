@@ -84,7 +84,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Components.FirstOrDefault(c => c && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => Components.FirstOrDefault(c => c && c.GetType().Name == type);
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => Components.Where(c => c).OfType<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
@@ -125,16 +124,9 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in transform.SelfAndDescendants().ToArray())
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name)
             => FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
 
         internal override void DestroyNow()
         {
@@ -149,7 +141,6 @@ namespace UnityEngine
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
@@ -270,10 +261,7 @@ namespace UnityEngine
             EngineLoop.Behaviours.Remove(this);
         }
 
-        public bool useGUILayout { get; set; }
 
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Finds a message method by name, the most derived first, as Unity does.</summary>

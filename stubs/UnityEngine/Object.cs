@@ -27,8 +27,6 @@ namespace UnityEngine
             set => _name = value;
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID() => _id;
         public override int GetHashCode() => _id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
@@ -123,17 +121,9 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
         public static T[] FindObjectsOfType<T>() where T : Object
             => Live.OfType<T>().Where(o => o && (o is not Component c || c.gameObject.activeInHierarchy) && (o is not GameObject g || g.activeInHierarchy)).ToArray();
-        public static T[] FindObjectsByType<T>(FindObjectsSortMode mode) where T : Object => FindObjectsOfType<T>();
     }
-
-    public enum FindObjectsSortMode { None, InstanceID }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public class ScriptableObject : Object
     {

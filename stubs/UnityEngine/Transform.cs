@@ -52,22 +52,7 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             return new Vector3(Div(local.x, scale.x), Div(local.y, scale.y), Div(local.z, scale.z));
         }
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
-        public void Translate(Vector3 translation) => position += translation;
-        public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers);
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 target)
-        {
-            if (target != position) rotation = Quaternion.LookRotation(target - position);
-        }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -126,8 +111,6 @@ namespace UnityEngine
             _parent.Children.Insert(Mathf.Clamp(index, 0, _parent.Children.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public bool IsChildOf(Transform parent) => this == parent || (_parent != null && _parent.IsChildOf(parent));
 
         public Transform Find(string path)
         {
@@ -138,11 +121,6 @@ namespace UnityEngine
                 if (current == null) return null;
             }
             return current;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in Children.ToArray()) child.SetParent(null);
         }
 
         internal IEnumerable<Transform> SelfAndDescendants()
@@ -194,9 +172,5 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-            => sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-
-        public enum Axis { Horizontal, Vertical }
     }
 }
