@@ -10,6 +10,7 @@ using Dorrovo.Host;
 using Dorrovo.Items;
 using Dorrovo.Runner;
 using Dorrovo.SaveLoad.Core;
+using Dorrovo.Windows.Core;
 using Dorrovo.Windows.DialogWindow;
 using Dorrovo.Windows.MainMenuWindow;
 using Dorrovo.Windows.RunnerDefeatWindow;
@@ -46,11 +47,12 @@ namespace Dorrovo.Tests
             => Dialog().ChoiceButtons.Where(b => b.gameObject.activeSelf).Select(b => b.Label.text).ToArray();
 
         [Fact]
-        public void DialogItemAndRunnerCheatsAreListedInTheirCategories()
+        public void CommonDialogItemAndRunnerCheatsAreListedInTheirCategories()
         {
             Boot();
             ICheatValue Cheat(string key) => CheatContainer.GetCheats().Single(c => c.Key == key);
 
+            Assert.Equal(CheatCategory.Common, Cheat("Restart Game").Category);
             foreach (string key in new[] { "Dialog Id", "Launch Dialog", "Mark Seen", "Reset All Seen" })
                 Assert.Equal(CheatCategory.Dialog, Cheat(key).Category);
             foreach (string key in new[] { "Item Id", "Item Amount", "Give Item", "Remove Item", "Clear Items" })
@@ -172,6 +174,20 @@ namespace Dorrovo.Tests
             Assert.False(Get<AccountProvider>().IsJumpTutorialCompleted);
             Assert.True(Runner().Player != null && Runner().Map != null);
             Assert.Equal("Three parcels, one scooter. Keep to your lanes.", Dialog().DialogText.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void RestartGameFromARunningLevelComesBackToTheMainMenuAlone()
+        {
+            Boot();
+            Do("cheat Start Runner", "wait 1.5");
+            RunnerData runner = Runner();
+            Do("cheat Restart Game", "wait 4");
+
+            Assert.True(Play.Window<MainMenuWindow>().isActiveAndEnabled);
+            Assert.Single(Object.FindObjectsOfType<WindowCore>());
+            Assert.True(runner.Player == null && runner.Map == null);
             NoErrors();
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Dorrovo.Account;
@@ -146,7 +147,7 @@ namespace Dorrovo.Tests
                     Object.FindObjectOfType<FadeBehaviour>() != null, account.OneBasedSessionIndex));
             }
 
-            container.Resolve<GameRestarter>().RestartGame();
+            HostCommands.Execute("cheat Restart Game", TextWriter.Null);
             FadeBehaviour fade = Object.FindObjectOfType<FadeBehaviour>();
             Assert.NotNull(fade);
             Assert.True(windows.HasWindows);

@@ -1,22 +1,27 @@
 using Dorrovo.Cheats.Core;
 using Dorrovo.Cheats.Components;
+using Dorrovo.SaveLoad.Core;
 
 namespace Dorrovo.Cheats
 {
     /// <summary>
-    /// Receives ICheatProvider through Zenject, where CheatInstaller binds it as a single instance.
+    /// Receives ICheatProvider through Zenject, where CheatInstaller binds it as a single instance, and the
+    /// GameRestarter that SaveLoadInstaller binds.
     /// </summary>
     public sealed class CheatLoader
     {
         private readonly ICheatProvider _cheatProvider;
+        private readonly GameRestarter _gameRestarter;
 
-        public CheatLoader(ICheatProvider cheatProvider)
+        public CheatLoader(ICheatProvider cheatProvider, GameRestarter gameRestarter)
         {
             _cheatProvider = cheatProvider;
+            _gameRestarter = gameRestarter;
         }
 
         public void LoadCheats()
         {
+            _cheatProvider.AddAction("Restart Game", RestartGame, CheatCategory.Common);
         }
 
         private CheatStringDropdown _missionDropdown;
@@ -28,6 +33,7 @@ namespace Dorrovo.Cheats
 
         private void RestartGame()
         {
+            _gameRestarter.RestartGame();
         }
     }
 }

@@ -1,6 +1,7 @@
 using Dorrovo.Account;
 using Dorrovo.Audio;
 using Dorrovo.Cameras;
+using Dorrovo.Cheats;
 using Dorrovo.Dialog;
 using Dorrovo.Dialog.Cheats;
 using Dorrovo.Runner.Cheats;
@@ -30,6 +31,7 @@ namespace Dorrovo.GameFlow
         private readonly AudioService _audioService;
         private readonly Fade _fade;
         private readonly CameraProvider _cameraProvider;
+        private readonly CheatLoader _cheatLoader;
         private readonly DialogCheatLoader _dialogCheatLoader;
         private readonly RunnerCheatLoader _runnerCheatLoader;
         private readonly DialogRepository _dialogRepository;
@@ -46,6 +48,7 @@ namespace Dorrovo.GameFlow
             AudioService audioService,
             Fade fade,
             CameraProvider cameraProvider,
+            CheatLoader cheatLoader,
             DialogCheatLoader dialogCheatLoader,
             RunnerCheatLoader runnerCheatLoader,
             DialogRepository dialogRepository)
@@ -61,6 +64,7 @@ namespace Dorrovo.GameFlow
             _audioService = audioService;
             _fade = fade;
             _cameraProvider = cameraProvider;
+            _cheatLoader = cheatLoader;
             _dialogCheatLoader = dialogCheatLoader;
             _runnerCheatLoader = runnerCheatLoader;
             _dialogRepository = dialogRepository;
@@ -73,6 +77,7 @@ namespace Dorrovo.GameFlow
             _cameraProvider.Initialize();
             _audioService.Initialize();
             _audioService.PlayMusic(MusicId.MainMenu);
+            _cheatLoader.LoadCheats();
             _dialogCheatLoader.LoadCheats();
             _runnerCheatLoader.LoadCheats();
             // The fade assets must finish loading before HideInstant, which needs the fade view to
