@@ -38,7 +38,11 @@ namespace Dorrovo.Host
                     Keyboard.current.Tap(ParseKey(argument));
                     break;
                 case "click":
-                    Click(Find(argument));
+                    // A click in the engine is a press of the left button, let go after a frame.
+                    GameObject target = Find(argument);
+                    Mouse.current.PressLeft();
+                    EngineLoop.LateUpdate += ReleaseLeft;
+                    Click(target);
                     break;
                 case "slider":
                     int split = argument.LastIndexOf(' ');
@@ -65,6 +69,12 @@ namespace Dorrovo.Host
 
         public static void Click(GameObject target)
             => ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+        private static void ReleaseLeft()
+        {
+            EngineLoop.LateUpdate -= ReleaseLeft;
+            Mouse.current.ReleaseLeft();
+        }
 
         /// <summary>The player touches the object, as physics reports a trigger contact to both sides.</summary>
         public static void Touch(GameObject target)

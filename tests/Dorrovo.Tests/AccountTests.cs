@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Dorrovo.Account;
 using Dorrovo.Audio;
@@ -72,6 +73,24 @@ namespace Dorrovo.Tests
 
             Assert.False(PlayerPrefs.HasKey(Key));
             Assert.Single(Debug.Lines, l => l.Contains("Save skipped by cheat"));
+        }
+
+        [Fact]
+        public void ClickedMinutesAreSavedAsPlayTimeAndTheNextActiveMinuteCoversAnIdleOneUpToTheCap()
+        {
+            string prefs = Path.GetTempFileName();
+            File.Delete(prefs);
+            AccountProvider account = Play.Boot(prefs).Resolve<AccountProvider>();
+
+            Play.Do("click MainMenuWindow");
+            Play.Run(58f);
+            Assert.Equal(60f, account.TotalPlaytimeInSeconds, 0);
+            Play.Run(60f);
+            Assert.Equal(60f, account.TotalPlaytimeInSeconds, 0);
+            Play.Do("click MainMenuWindow");
+            Play.Run(61f);
+
+            Assert.Equal(121f, Play.Boot(prefs).Resolve<AccountProvider>().TotalPlaytimeInSeconds, 0);
         }
 
         [Fact]
