@@ -74,19 +74,29 @@ namespace UnityEngine.AddressableAssets
         private static GameObject BuildPrefab(string address, JObject outline)
         {
             var root = new GameObject(Path.GetFileNameWithoutExtension(address), EngineLoop.PrefabStorage);
-            Build(root, outline);
+            var links = new List<Action<Transform>>();
+            Build(root, outline, links);
+            links.ForEach(link => link(root.transform));
             foreach (Component component in root.GetComponentsInChildren<Component>(true).ToList())
                 FillReferences(component, component.transform);
             return root;
         }
 
-        private static void Build(GameObject target, JObject outline)
+        private static void Build(GameObject target, JObject outline, List<Action<Transform>> links)
         {
             foreach (JToken name in outline["components"] ?? new JArray())
                 target.AddComponent(FindType(name.ToString()));
             // A prefab's own serialized values: "values": {"ComponentType": {"Field": value}}.
             foreach (JProperty values in (outline["values"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                 JsonUtility.FromJsonOverwrite(values.Value.ToString(), target.GetComponent(FindType(values.Name)));
+            // A reference to another object of the prefab: "links": {"ComponentType": {"Field": "path from the root"}}.
+            foreach (JProperty owner in (outline["links"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            foreach (JProperty link in ((JObject)owner.Value).Properties())
+            {
+                Component component = target.GetComponent(FindType(owner.Name));
+                FieldInfo field = Cloner.SerializedFields(component.GetType()).First(f => f.Name == link.Name);
+                links.Add(root => field.SetValue(component, root.Find(link.Value.ToString()).GetComponent(field.FieldType)));
+            }
             if (outline["tag"] != null)
                 target.tag = outline["tag"].ToString();
             if (outline["size"] is JArray size)
@@ -94,7 +104,7 @@ namespace UnityEngine.AddressableAssets
             if (outline["position"] is JArray p)
                 target.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0f);
             foreach (JObject child in (outline["children"] ?? new JArray()).Cast<JObject>())
-                Build(new GameObject(child["name"].ToString(), target.transform), child);
+                Build(new GameObject(child["name"].ToString(), target.transform), child, links);
             if (outline["active"]?.Value<bool>() == false) target.SetActive(false);
         }
 

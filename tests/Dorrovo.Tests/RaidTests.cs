@@ -173,6 +173,11 @@ namespace Dorrovo.Tests
             Play.Run(0.1f);
             Assert.Equal(new Vector2(22f, -0.5f), HeroAt);
             Assert.Equal("Go back", Prompt());
+
+            Play.Do("tap E");
+            Play.Run(0.1f);
+            Assert.Equal(new Vector2(2f, 4f), HeroAt);
+            Assert.Equal("Enter", Prompt());
         }
 
         [Fact]
