@@ -41,6 +41,27 @@ namespace Dorrovo.Tests
         }
 
         [Fact]
+        public void ACutCrossfadeFadesOnFromItsLevelsAndStopSilencesBothSources()
+        {
+            AudioService audio = Start();
+            audio.PlayMusic(MusicId.MainMenu);
+            EngineLoop.RunSeconds(1.1f);
+            audio.PlayMusic(MusicId.Intro);
+            EngineLoop.RunSeconds(0.5f);
+            AudioSource menu = Source("MusicSourceB"), incoming = Source("MusicSourceA");
+
+            audio.PlayMusic("Audio/Music/Market");
+            EngineLoop.RunFrame();
+            Assert.InRange(menu.volume, 0.3f, 0.4f);
+            EngineLoop.RunSeconds(0.3f);
+
+            audio.PlayMusic(MusicId.None);
+            EngineLoop.RunSeconds(1.1f);
+            Assert.Equal((0f, false), (menu.volume, menu.isPlaying));
+            Assert.Equal(("Market", 0f, false), (incoming.clip.name, incoming.volume, incoming.isPlaying));
+        }
+
+        [Fact]
         public void AMissingMusicIdFallsBackToTheFirstTrackAndLaterLookupsStillWork()
         {
             Start();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Cysharp.Threading.Tasks;
 using System.Threading;
 using Dorrovo.Audio;
 using Dorrovo.Dialog;
@@ -10,6 +11,7 @@ using Dorrovo.Dialog.Service;
 using Dorrovo.Dialog.Text;
 using Dorrovo.Dialogue;
 using Dorrovo.Items;
+using Dorrovo.Windows.DialogWindow;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Xunit;
@@ -75,6 +77,23 @@ namespace Dorrovo.Tests
             Assert.True(seen.IsSeen("merchant"));
             seen.InvalidateIfChanged(DialogCsvParser.Parse(csv.Replace("Safe travels.", "Farewell."), "merchant"));
             Assert.False(seen.IsSeen("merchant"));
+        }
+
+        [Fact]
+        public void CancellingALineAfterItsWindowClosedEndsTheWait()
+        {
+            Play.Boot();
+            var view = TestGame.Get<DialogWindowPresenter>();
+            var cts = new CancellationTokenSource();
+            view.OpenAsync(cts.Token);
+            UniTask line = view.ShowLineAsync(new ReplicaLine("1", "hero", "Hello.", new CharacterAnimation[0]), cts.Token);
+
+            view.CloseAsync();
+            cts.Cancel();
+
+            UniTask.Awaiter wait = line.GetAwaiter();
+            Assert.True(wait.IsCompleted);
+            Assert.ThrowsAny<System.OperationCanceledException>(() => wait.GetResult());
         }
 
         [Fact]

@@ -15,6 +15,7 @@ using Dorrovo.Windows.IntroWindow;
 using Dorrovo.Windows.MainMenuWindow;
 using Dorrovo.Windows.RaidWindow;
 using Dorrovo.Windows.SelectSaveSlotWindow;
+using Dorrovo.Worlds;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -87,6 +88,18 @@ namespace Dorrovo.Tests
             Assert.Equal((2f, 1f), (camera.x, camera.y));
             Assert.True(seen.IsSeen("guard"));
             Assert.Null(Prompt());
+        }
+
+        [Fact]
+        public void EnteringTheLoadStateWithAnEmptySlotLoadsNothing()
+        {
+            DiContainer container = Play.Boot();
+
+            TestGame.Finish(container.Resolve<GameStateMachine>().ChangeState<SaveLoadingState, int>(1));
+            Play.Run(2f);
+
+            Assert.Null(Raid);
+            Assert.False(container.Resolve<WorldProvider>().TryGetWorld(out _));
         }
 
         [Fact]

@@ -14,6 +14,7 @@ using Dorrovo.Windows.RunnerWindow;
 using FIMSpace.FProceduralAnimation;
 using MoreMountains.Feedbacks;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using UnityEngine.Playables;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -242,6 +243,12 @@ namespace Dorrovo.Tests
             // The walker set off towards the player's lanes once the player came within 15 m.
             Assert.True(walker.transform.position.x < walkerX - 1f);
             Assert.True(crate.transform.position.y > 8f);
+
+            // Touched, the walker halts for good.
+            Do("touch Walker(Clone)", "wait 0.1");
+            Vector3 halted = walker.transform.position;
+            Do("wait 1.5");
+            Assert.Equal(halted, walker.transform.position);
         }
 
         [Fact]
@@ -314,6 +321,14 @@ namespace Dorrovo.Tests
             Assert.True(Runner().Player.enabled);
             // A restart of the first level skips its intro.
             Assert.Null(Play.Window<DialogWindow>());
+
+            // R also restarts from the pause window, at normal speed.
+            player = Runner().Player;
+            Do("tap Escape", "wait 0.1", "tap R", "wait 1");
+            Assert.True(player == null);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(Play.Window<RunnerPauseWindow>());
+            Assert.True(Runner().Player.enabled);
         }
 
         [Fact]
@@ -439,6 +454,21 @@ namespace Dorrovo.Tests
             // Row 1 at 0, the missing row on the default tile at 20, then that row repeated.
             Assert.Equal(new[] { 0f, 20f, 40f }, root.GetComponentsInChildren<RunnerTile>().Select(t => t.transform.position.z));
             Assert.Equal(40f, track.FinishZ);
+        }
+
+        [Fact]
+        public void WithoutADefaultFloorTileAMissingRowIsSkippedAndTheTrackEndsThere()
+        {
+            Play.Boot();
+            var track = Get<RunnerTrackGeneratorService>();
+            Get<RunnerSettings>().DefaultFloorTile = new AssetReferenceT<GameObject>("Runner/Tiles/Gone");
+            var root = new GameObject("Track").transform;
+
+            TestGame.Finish(track.InitializeAsync(
+                new TextAsset("N\tTile\tShift\tCamera\n1\tRunner/Tiles/Road4\t1\t2\n2\tRunner/Tiles/Missing\t0\t2\n"), root));
+
+            Assert.Equal(new[] { 0f }, root.GetComponentsInChildren<RunnerTile>().Select(t => t.transform.position.z));
+            Assert.Equal(20f, track.FinishZ);
         }
     }
 }

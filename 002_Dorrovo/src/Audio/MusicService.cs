@@ -154,8 +154,9 @@ namespace Dorrovo.Audio
             _fadeCts?.Cancel();
             _fadeCts?.Dispose();
             _fadeCts = new CancellationTokenSource();
-            // Only the active source is faded; the inactive one stays as a crossfade left it.
+            // Both sources are faded, so a track still fading in from a cut crossfade stops too.
             FadeOutAsync(_activeSource, _fadeCts.Token).Forget();
+            FadeOutAsync(_inactiveSource, _fadeCts.Token).Forget();
         }
 
         public void SetVolume(float volume)
@@ -183,6 +184,8 @@ namespace Dorrovo.Audio
             fadingIn.volume = 0f;
             fadingIn.Play();
 
+            // The outgoing source fades from its current level, which a cut crossfade left partial.
+            float fadingOutStart = fadingOut.volume;
             float elapsed = 0f;
             // A zero fade duration skips the loop and swaps the sources right away.
             while (elapsed < FadeDuration)
@@ -191,8 +194,8 @@ namespace Dorrovo.Audio
                 // t can go past 1 on the last frame; Lerp clamps it.
                 float t = elapsed / FadeDuration;
 
-                // Example: volume 0.8, t 0.25 gives 0.6 out and 0.2 in.
-                fadingOut.volume = Mathf.Lerp(_volume, 0f, t);
+                // Example: volume 0.8 from a full source, t 0.25 gives 0.6 out and 0.2 in.
+                fadingOut.volume = Mathf.Lerp(fadingOutStart, 0f, t);
                 fadingIn.volume  = Mathf.Lerp(0f, _volume, t);
 
                 // On cancel the sources are not swapped, so the next crossfade starts from the old

@@ -24,7 +24,7 @@ namespace Dorrovo.GameFlow
         }
 
         /// <summary>
-        /// Entering without a slot index does nothing.
+        /// Entering without a slot index, or with a slot that holds no save, does nothing.
         /// </summary>
         public UniTask Enter()
         {
@@ -33,9 +33,9 @@ namespace Dorrovo.GameFlow
 
         public UniTask Enter(int args)
         {
-            // The result of TryGetSaveData is ignored, so saveData is passed on even when no save
-            // was found.
-            _saveProvider.GetManualSaveSlotInfo(args).TryGetSaveData(out var saveData);
+            if (!_saveProvider.GetManualSaveSlotInfo(args).TryGetSaveData(out var saveData))
+                return UniTask.CompletedTask;
+
             _gameLoader.LoadGame(saveData);
 
             var raidStateArgs = new RaidStateArgs(false);

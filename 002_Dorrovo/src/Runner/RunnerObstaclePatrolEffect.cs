@@ -130,9 +130,9 @@ namespace Dorrovo.Runner
                 return;
             }
 
-            // Stops further Patrol calls; Update would only restart it once the player comes back
-            // within range.
+            // Stops further Patrol calls, and Update no longer restarts it.
             _started = false;
+            _isStopped = true;
             _isMoving = false;
             PlayIdleAnimation();
         }

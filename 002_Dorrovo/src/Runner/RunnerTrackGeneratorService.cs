@@ -218,7 +218,7 @@ namespace Dorrovo.Runner
 
         /// <summary>
         /// Spawns one tile at _nextSpawnZ; after the last row it keeps repeating that row so the
-        /// track never runs out.
+        /// track never runs out, unless that row has no tile to place.
         /// </summary>
         private void SpawnNext()
         {
@@ -230,6 +230,7 @@ namespace Dorrovo.Runner
                 if (_defaultFloorTilePrefab == null)
                 {
                     Debug.LogError($"[RunnerTrackGeneratorService] Prefab not loaded: {row.FloorTile}");
+                    SkipRow(pastLastRow);
                     return;
                 }
                 Debug.LogError($"[RunnerTrackGeneratorService] Prefab not loaded: {row.FloorTile} — falling back to default floor tile.");
@@ -242,7 +243,12 @@ namespace Dorrovo.Runner
                 Debug.LogError($"[RunnerTrackGeneratorService] Prefab '{row.FloorTile}' has no RunnerTile component — skipped.");
                 // Only the RunnerTile data comes from the default tile; the prefab placed is still
                 // the row's own.
-                tile = _defaultFloorTilePrefab.GetComponent<RunnerTile>();
+                tile = _defaultFloorTilePrefab != null ? _defaultFloorTilePrefab.GetComponent<RunnerTile>() : null;
+                if (tile == null)
+                {
+                    SkipRow(pastLastRow);
+                    return;
+                }
             }
             float tileLength = tile.TileLength;
             float laneWidth = tile.LaneCount * _settings.LaneWidth;
@@ -304,6 +310,18 @@ namespace Dorrovo.Runner
                 if (_nextRowIndex >= _rows.Count)
                     FinishZ = _nextSpawnZ;
             }
+        }
+
+        /// <summary>
+        /// A row with no tile to place is passed over with length zero. Past the last row nothing
+        /// can be placed any more, so spawning ends there.
+        /// </summary>
+        private void SkipRow(bool pastLastRow)
+        {
+            if (pastLastRow)
+                _nextSpawnZ = float.MaxValue;
+            else if (++_nextRowIndex >= _rows.Count)
+                FinishZ = _nextSpawnZ;
         }
 
         /// <summary>

@@ -123,8 +123,8 @@ namespace Dorrovo.Cheats.Core
                 CheatDictionaries.Add(typeof(T), dictionary);
             }
 
-            // TryAdd keeps the existing entry when the label is already present.
-            dictionary.TryAdd(key, actionProperty);
+            // The newest action replaces one already under the label, so a disposed one is not kept.
+            dictionary[key] = actionProperty;
         }
     }
 }

@@ -82,10 +82,11 @@ namespace Dorrovo.Windows.DialogWindow
             HideChoices();
 
             // The wait is started before the cancel hook is registered, so a token that is already
-            // cancelled cancels this wait rather than nothing.
+            // cancelled cancels this wait rather than nothing. The hook holds this model, so a
+            // close that clears the field still cancels the wait.
             UniTask advanceTask = _model.WaitForLineAdvanceAsync();
 
-            using (ct.Register(() => _model.Cancel()))
+            using (ct.Register(_model.Cancel))
                 await advanceTask;
         }
 
@@ -97,7 +98,7 @@ namespace Dorrovo.Windows.DialogWindow
 
             // Cancelling the token cancels the model's pending choice wait, which ends this await
             // instead of returning an index.
-            using (ct.Register(() => _model.Cancel()))
+            using (ct.Register(_model.Cancel))
                 return await choiceTask;
         }
 
@@ -109,7 +110,7 @@ namespace Dorrovo.Windows.DialogWindow
             {
                 // The local function takes the token as a parameter so the registration is
                 // disposed when the wait ends.
-                await using (taskCt.Register(() => _model.Cancel()))
+                await using (taskCt.Register(_model.Cancel))
                     await _model.WaitForLineAdvanceAsync();
             }
         }

@@ -133,9 +133,11 @@ namespace Dorrovo.Windows.RunnerWindow
                 return;
 
             // Quick restart is allowed while paused or dead, but not once the level is complete or
-            // timed out, so it can't cut in on those flows.
+            // timed out, so it can't cut in on those flows. Time scale is restored first, as the
+            // pause menu's restart does.
             if (!_levelCompleteTriggered && !_timeoutTriggered && Keyboard.current != null && Keyboard.current[Settings.QuickRestartKey].wasPressedThisFrame)
             {
+                Time.timeScale = 1f;
                 _runnerRestartService.RestartAsync().Forget();
                 return;
             }
